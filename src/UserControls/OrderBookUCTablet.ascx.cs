@@ -167,27 +167,6 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
     #endregion
 
     /// <summary>
-    /// Used for accessing profile information
-    /// </summary>
-    protected new DefaultProfile Profile
-    {
-        get
-        {
-            return (DefaultProfile)base.Context.Profile;
-        }
-    }
-
-    /// <summary>
-    /// Accessing global asax information
-    /// </summary>
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)base.Context.ApplicationInstance;
-        }
-    }
-    /// <summary>
     /// Sets the market
     /// </summary>
     public string Market
@@ -351,7 +330,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             strAssignedCols = Convert.ToString(dsOrderBook.Tables[2].Rows[0][0]);
 
             // On tablets, rows are copied into the rebuilt table from DisplayData. Otherwise the
-            // raw table is viewed directly and dtOrderBook is not rebuilt here.
+            // raw table is the order book and is viewed directly.
             if (bTabletDevice)
             {
                 dtOrderBook = new DataTable();
@@ -360,6 +339,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else
             {
+                dtOrderBook = dsOrderBook.Tables[0];
                 dvOrderBook = dsOrderBook.Tables[0].DefaultView;
             }
             

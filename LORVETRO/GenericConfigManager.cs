@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+
+namespace LORVETRO.GenericBL
+{
+    /// <summary>
+    /// Reads the site's settings from the appSettings of Web.config
+    /// </summary>
+    public static class GenericConfigManager
+    {
+        /// <summary>
+        /// "Y" when the error log carries the stack trace
+        /// </summary>
+        public static string EXCEPTION_STACKTRACE_STATUS
+        {
+            get { return Convert.ToString(ConfigurationManager.AppSettings["EXCEPTION_STACKTRACE_STATUS"]); }
+        }
+
+        /// <summary>
+        /// The manager versions of the integrated 10.x line, keyed by version
+        /// </summary>
+        public static Dictionary<string, string> MANAGER_VERSION_INTEGRATED_10X_LIST
+        {
+            get
+            {
+                Dictionary<string, string> dictVersions = new Dictionary<string, string>();
+                foreach (string strVersion in Convert.ToString(ConfigurationManager.AppSettings["MANAGER_VERSION_INTEGRATED_10X_LIST"]).Split(','))
+                {
+                    if (strVersion.Trim() != "")
+                    {
+                        dictVersions[strVersion.Trim()] = strVersion.Trim();
+                    }
+                }
+                return dictVersions;
+            }
+        }
+    }
+}
