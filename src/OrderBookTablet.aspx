@@ -4,7 +4,6 @@
 <html>
 <head runat="server">
     <title>Order Book</title>
-    <meta name="viewport" content="width=device-width, initial-scale=1" />
     <script type="text/javascript" src="Scripts/OrderBook.js"></script>
 </head>
 <body>
