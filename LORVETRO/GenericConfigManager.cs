@@ -18,22 +18,25 @@ namespace LORVETRO.GenericBL
         }
 
         /// <summary>
-        /// The manager versions of the integrated 10.x line, keyed by version
+        /// The manager versions of the integrated 10.x line, keyed by version, read once
         /// </summary>
-        public static Dictionary<string, string> MANAGER_VERSION_INTEGRATED_10X_LIST
+        public static readonly Dictionary<string, string> MANAGER_VERSION_INTEGRATED_10X_LIST = ReadVersionList("MANAGER_VERSION_INTEGRATED_10X_LIST");
+
+        /// <summary>
+        /// Reads a comma-separated setting into a list keyed by its items
+        /// </summary>
+        /// <param name="strKey">The setting's key</param>
+        private static Dictionary<string, string> ReadVersionList(string strKey)
         {
-            get
+            Dictionary<string, string> dictVersions = new Dictionary<string, string>();
+            foreach (string strVersion in Convert.ToString(ConfigurationManager.AppSettings[strKey]).Split(','))
             {
-                Dictionary<string, string> dictVersions = new Dictionary<string, string>();
-                foreach (string strVersion in Convert.ToString(ConfigurationManager.AppSettings["MANAGER_VERSION_INTEGRATED_10X_LIST"]).Split(','))
+                if (strVersion.Trim() != "")
                 {
-                    if (strVersion.Trim() != "")
-                    {
-                        dictVersions[strVersion.Trim()] = strVersion.Trim();
-                    }
+                    dictVersions[strVersion.Trim()] = strVersion.Trim();
                 }
-                return dictVersions;
             }
+            return dictVersions;
         }
     }
 }
