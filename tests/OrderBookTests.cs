@@ -141,7 +141,7 @@ public class OrderBookTests
     [Fact]
     public void Job7_ModifyLinkWiredDisabledOrLeftAlone()
     {
-        Site.Seed("JOB7", "GatewayOrderNo=1;Status=5;Quantity=25;DisclosedQuantity=5;Price=12345;TriggerPrice=12000;Validity=1",
+        Site.Seed("JOB7", "GatewayOrderNo=1;Status=5;Quantity=25;DisclosedQuantity=5;Price=12345;TriggerPrice=12000;Validity=1;Information=Client's order",
             "GatewayOrderNo=2;Status=18;PlacedBy=ADMIN", "GatewayOrderNo=3;Status=5;PlacedBy=ADMIN;ProSal=MP;BOExists=1",
             "GatewayOrderNo=4;Status=5;ProSal=MP;BOExists=2", "GatewayOrderNo=5;Status=5;ProSal=MP;BOExists=1",
             "GatewayOrderNo=6;Status=3", "GatewayOrderNo=7;Status=11", "GatewayOrderNo=8;Status=7");
@@ -149,8 +149,8 @@ public class OrderBookTests
         string strRow = objSite.Row("1");
         Assert.Equal("wired:Modify", ModifyState(strRow));
         Assert.Contains("title=\"Click here to Modify Order\"", strRow);
-        string strModify = Regex.Match(strRow, "ModifyOrder\\(&#39;([^&]*)&#39;\\)").Groups[1].Value;
-        foreach (string strPair in new[] { "12=25", "13=5", "14=123.45", "15=120.00", "16=GTC" })
+        string strModify = Regex.Unescape(Regex.Match(strRow, "ModifyOrder\\(&#39;([^&]*)&#39;\\)").Groups[1].Value);
+        foreach (string strPair in new[] { "12=25", "13=5", "14=123.45", "15=120.00", "16=GTC", "7=Client's order" })
         {
             Assert.Contains("|" + strPair + "|", "|" + strModify);
         }
@@ -169,12 +169,12 @@ public class OrderBookTests
     [Fact]
     public void Job8_DescriptionLinkShowsTheOrdersPairs()
     {
-        Site.Seed("JOB8", "GatewayOrderNo=1;SymbolName=SBIN;Series=EQ");
+        Site.Seed("JOB8", "GatewayOrderNo=1;SymbolName=SBIN;Series=EQ;Information=Client's order");
         Site objSite = new Site("JOB8");
         string strRow = objSite.Row("1");
         Match m = Regex.Match(strRow, "<a id=\"(\\w+lblScripName_\\d+)\" onClick=\"javascript:return DisplayOrderDetails\\(&#39;(\\w+)&#39;,&#39;([^&]*)&#39;\\)\"");
         Assert.Equal(m.Groups[1].Value, m.Groups[2].Value);
-        Assert.Equal(m.Groups[3].Value + "902=SBIN     EQ NSE|", Site.Values(strRow));
+        Assert.Equal(Regex.Unescape(m.Groups[3].Value) + "902=SBIN     EQ NSE|", Site.Values(strRow));
         Assert.Contains("<script type=\"text/javascript\" src=\"Scripts/OrderBook.js\"></script>", objSite.Html);
         string strScript = objSite.Get("Scripts/OrderBook.js");
         foreach (string strFunction in new[] { "SelectCancelOrders()", "MarkCancelAll(strId)", "DisplayOrderDetails(strLinkId, strValues)", "ModifyOrder(strValues)" })

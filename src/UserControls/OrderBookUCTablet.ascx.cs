@@ -744,7 +744,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                         {
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + hndVal.Value.ToString() + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
                             lnkModify.ToolTip = "";
                             // For an ADMIN-placed MP order, modify is disabled when BOExists is 1.
                             // Convert.ToInt32 throws if the value is not numeric.
@@ -763,7 +763,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                         {
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + hndVal.Value.ToString() + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
                             lnkModify.ToolTip = "Click here to Modify Order";
                         }
                         else
@@ -772,7 +772,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                                 continue;
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + hndVal.Value.ToString() + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
                             lnkModify.ToolTip = "Click here to Modify Order";
                         }
                         continue;
@@ -1106,7 +1106,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 lnkScripName.Text = dr["ScripDesc"].ToString().Trim();
                 // The onclick gets the hidden field as it stands now, before the description pair
                 // is added to it.
-                lnkScripName.Attributes.Add("onClick", "javascript:return DisplayOrderDetails('" + lnkScripName.ClientID + "','" + hndVal.Value + "')");
+                lnkScripName.Attributes.Add("onClick", "javascript:return DisplayOrderDetails('" + lnkScripName.ClientID + "','" + HttpUtility.JavaScriptStringEncode(hndVal.Value) + "')");
                 hndVal.Value += OrderBookCols.ScripDesc.ToString() + "=" + strScripDesc + "|";
             }
         }
