@@ -416,7 +416,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
 
             if (strColumnName == OrderBookCols.CheckBoxColumn.ToString())
             {
-                CheckBox chkSelectAll = ((CheckBox)rpItem.FindControl("chkSelectAll"));
+                CheckBox chkSelectAll = (CheckBox)rpItem.FindControl("chkSelectAll");
                 chkSelectAll.Attributes.Add("onclick", "javascript:return SelectCancelOrders();");
                 chkSelectAll.Style.Add("border", "none");
                 continue;
@@ -464,7 +464,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else if (strColumnName == OrderBookCols.MarketSegmentId.ToString())
             {
-                strHeadName = "Exchange".ToString();
+                strHeadName = "Exchange";
             }
             else if (strColumnName == OrderBookCols.MappedSegmentId.ToString())
             {
@@ -546,7 +546,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             {
                 // An empty value, "&nbsp;" or "EQUITY" is treated as equities. Any other value is
                 // kept as the instrument name and later drives segment and auction handling.
-                if (!(dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() == "") && (!(dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() == "&nbsp;")) && (!(dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() == "EQUITY")))
+                if (dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "" && dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "&nbsp;" && dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "EQUITY")
                 {
                     strScripName = dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim();
                 }
@@ -566,7 +566,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else if ((strColumnName == OrderBookCols.ExchangeOrderNo.ToString()) || (strColumnName == "ExchOrdNo"))
             {
-                dr[strColumnName].ToString().Trim();
+                // Added to the hidden field in the second pass
             }
             else if (strColumnName == OrderBookCols.Information.ToString())
             {
@@ -584,7 +584,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else if (strColumnName == OrderBookCols.SpecialOrderType)
             {
-                dr[OrderBookCols.SpecialOrderType].ToString().Trim();
+                // Added to the hidden field in the second pass
             }
             else if (strColumnName == OrderBookCols.PlacedBy.ToString())
             {
@@ -744,7 +744,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                         {
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value) + "');");
                             lnkModify.ToolTip = "";
                             // For an ADMIN-placed MP order, modify is disabled when BOExists is 1.
                             // Convert.ToInt32 throws if the value is not numeric.
@@ -763,7 +763,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                         {
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value) + "');");
                             lnkModify.ToolTip = "Click here to Modify Order";
                         }
                         else
@@ -772,7 +772,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                                 continue;
                             lnkModify.ID = "lnkModify_" + rpItem.ItemIndex;
                             lnkModify.Text = "Modify";
-                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value.ToString()) + "');");
+                            lnkModify.Attributes.Add("onclick", "javascript:return ModifyOrder('" + HttpUtility.JavaScriptStringEncode(hndVal.Value) + "');");
                             lnkModify.ToolTip = "Click here to Modify Order";
                         }
                         continue;
@@ -968,7 +968,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 // stays blank.
                 if (dr[strColumnName].ToString() == "")
                 {
-                    hndVal.Value += strColumnName + "=" + "NA" + "|";
+                    hndVal.Value += strColumnName + "=NA|";
                 }
                 else
                 {
