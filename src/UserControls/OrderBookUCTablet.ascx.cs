@@ -500,14 +500,14 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
         string strColumnName = "";
         int intMarketSegmentId = 0;
         string strExchange = "";
-        string strScripName = "";
+        string strInstrumentName = "";
         string strOrderStatus = "";
         string strGatewayOrderNo = "";
         string strMakerOrderNo = "";
         string strCurrMultiplier = "0";
         string strLPReportingCategory = "";
         string strPlacedBy = "";
-        string strBondsTMID = "";
+        string strBondsFaceValue = "";
         string strBondsCouponRate = "";
         string strBondsFrequency = "";
         string strBondsRedumption = "";
@@ -519,8 +519,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
         string strSymbolName = "";
         string strSeries = "";
         string strExpiryDate = "";
-        string strPrcInPer = "";
-        string strOpenPositionAmo = "";
+        string strStrikePrice = "";
+        string strOptionType = "";
         string strOrderProductType = "";
         string strBOUserExists = "0";
 
@@ -548,11 +548,11 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 // kept as the instrument name and later drives segment and auction handling.
                 if (dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "" && dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "&nbsp;" && dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim() != "EQUITY")
                 {
-                    strScripName = dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim();
+                    strInstrumentName = dr[OrderBookCols.InstrumentName.ToString()].ToString().Trim();
                 }
                 else
                 {
-                    strScripName = "EQUITIES";
+                    strInstrumentName = "EQUITIES";
                 }
             }
             else if ((strColumnName == OrderBookCols.Status.ToString()) || (strColumnName == "Status"))
@@ -602,8 +602,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else if (strColumnName == "FaceValue")
             {
-                strBondsTMID = dr["FaceValue"].ToString().Trim();
-                hndVal.Value += "300=" + strBondsTMID + "|";
+                strBondsFaceValue = dr["FaceValue"].ToString().Trim();
+                hndVal.Value += "300=" + strBondsFaceValue + "|";
             }
             else if (strColumnName == "NoOfCoupons")
             {
@@ -650,7 +650,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 {
                     dr[strColumnName] = dr[strColumnName].ToString().ToUpper();
                 }
-                else if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && strScripName != "AUCBI" && strScripName != "AUCSO" && strScripName != "AUCTBI" && strScripName != "AUCTSO")
+                else if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && strInstrumentName != "AUCBI" && strInstrumentName != "AUCSO" && strInstrumentName != "AUCTBI" && strInstrumentName != "AUCTSO")
                 {
                     dr[strColumnName] = dr[strColumnName].ToString().ToUpper();
                 }
@@ -818,9 +818,9 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 }
                 else
                 {
-                    dr[strColumnName] = strScripName;
+                    dr[strColumnName] = strInstrumentName;
                 }
-                hndVal.Value += strColumnName + "=" + strScripName + "|";
+                hndVal.Value += strColumnName + "=" + strInstrumentName + "|";
             }
             else if (strColumnName == OrderBookCols.ExpiryDate.ToString())
             {
@@ -828,7 +828,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 {
                     dr[strColumnName] = dr[strColumnName].ToString().ToUpper();
                 }
-                else if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && strScripName != "AUCBI" && strScripName != "AUCSO" && strScripName != "AUCTBI" && strScripName != "AUCTSO")
+                else if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && strInstrumentName != "AUCBI" && strInstrumentName != "AUCSO" && strInstrumentName != "AUCTBI" && strInstrumentName != "AUCTSO")
                 {
                     dr[strColumnName] = dr[strColumnName].ToString().ToUpper();
                 }
@@ -847,7 +847,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 // 750000000 becomes 75.0000. Everything else is divided by 100, so 1234500 becomes
                 // 12345.00. Zero or a negative result shows "NA".
                 double dblPrc;
-                if (intMarketSegmentId == (int)MarketSegment.MseCurrency && strScripName == "OPTCUR")
+                if (intMarketSegmentId == (int)MarketSegment.MseCurrency && strInstrumentName == "OPTCUR")
                 {
                     dblPrc = Convert.ToDouble(dr[strColumnName].ToString().Trim()) / 10000;
                     if (dblPrc <= 0)
@@ -871,12 +871,12 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                     else
                         dr[strColumnName] = dblPrc.ToString("0.00");
                 }
-                // strPrcInPer always uses 2 decimals for the description and is empty when the
+                // strStrikePrice always uses 2 decimals for the description and is empty when the
                 // strike is zero.
                 if (dblPrc >= 0)
                 {
-                    strPrcInPer = dblPrc.ToString("0.00");
-                    strPrcInPer = strPrcInPer != "0.00" ? strPrcInPer : "";
+                    strStrikePrice = dblPrc.ToString("0.00");
+                    strStrikePrice = strStrikePrice != "0.00" ? strStrikePrice : "";
                 }
             }
             else if (strColumnName == OrderBookCols.OptionType.ToString())
@@ -884,8 +884,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 if (dr[strColumnName].ToString().Trim() == "" || dr[strColumnName].ToString().Trim() == "XX")
                     dr[strColumnName] = "NA";
 
-                strOpenPositionAmo = dr[strColumnName].ToString();
-                strOpenPositionAmo = strOpenPositionAmo == "NA" ? "" : strOpenPositionAmo;
+                strOptionType = dr[strColumnName].ToString();
+                strOptionType = strOptionType == "NA" ? "" : strOptionType;
             }
             else if ((strColumnName == OrderBookCols.BuySellIndicator.ToString()) || (strColumnName == "BuyOrSell"))
             {
@@ -921,7 +921,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 {
                     dr[strColumnName] = "0";
                 }
-                if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && (strScripName == "AUCBI" || strScripName == "AUCSO" || strScripName == "AUCTBI" || strScripName == "AUCTSO"))
+                if (intMarketSegmentId == (int)MarketSegment.McxDerivatives && (strInstrumentName == "AUCBI" || strInstrumentName == "AUCSO" || strInstrumentName == "AUCTBI" || strInstrumentName == "AUCTSO"))
                 {
                     dr[OrderBookCols.Validity.ToString()] = "";
                 }
@@ -942,8 +942,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             else if (strColumnName == OrderBookCols.StopLoss.ToString())
             {
                 // Only used to test for zero. A zero stop loss is shown blank but sent as "15=0".
-                double dblLmtMax = Convert.ToDouble(dr[strColumnName].ToString().Trim()) / 100;
-                if (dblLmtMax == 0)
+                double dblStopLoss = Convert.ToDouble(dr[strColumnName].ToString().Trim()) / 100;
+                if (dblStopLoss == 0)
                 {
                     dr[strColumnName] = "";
                 }
@@ -962,7 +962,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
             }
             else if (strColumnName == OrderBookCols.Validity.ToString())
             {
-                dr[strColumnName] = CommonMethods.GetValidityDesc(strExchange, dr[strColumnName].ToString(), strScripName);
+                dr[strColumnName] = CommonMethods.GetValidityDesc(strExchange, dr[strColumnName].ToString(), strInstrumentName);
 
                 // An empty validity description is sent as "NA" in the hidden field while the cell
                 // stays blank.
@@ -1098,8 +1098,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 // joined by spaces. Empty parts leave extra spaces inside the text; only the ends
                 // are trimmed.
                 string strUnMappedSegmentId = CommonMethods.ConvertToUnMappedSegmentId(intMarketSegmentId.ToString());
-                string strSegment = CommonMethods.ConvertToMappedSegmentTablet(strUnMappedSegmentId, strScripName);
-                string strScripDesc = strSymbolName + " " + strExpiryDate + " " + strPrcInPer + "  " + strOpenPositionAmo + " " + strSeries + " " + strSegment;
+                string strSegment = CommonMethods.ConvertToMappedSegmentTablet(strUnMappedSegmentId, strInstrumentName);
+                string strScripDesc = strSymbolName + " " + strExpiryDate + " " + strStrikePrice + "  " + strOptionType + " " + strSeries + " " + strSegment;
 
                 dr["ScripDesc"] = strScripDesc.Trim();
                 HyperLink lnkScripName = (HyperLink)rpItem.FindControl("lblScripName");
@@ -1120,7 +1120,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
     /// </summary>
     private string FilterOrderBook()
     {
-        string strTable = "";
+        string strFilterText = "";
         string strStatusFilter = "";
         string strProductTypeFilter = "";
         string strMarketTypeFilter = "";
@@ -1128,7 +1128,7 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
         string strDeliveryText = "";
         try
         {
-            strTable = "";
+            strFilterText = "";
             strStatusFilter = "";
             strProductTypeFilter = "";
             strMarketTypeFilter = "";
@@ -1293,22 +1293,22 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 {
                     if (strProductTypeFilter != "")
                     {
-                        strTable = strMarketTypeFilter + " and " + strStatusFilter + " and " + strProductTypeFilter;
+                        strFilterText = strMarketTypeFilter + " and " + strStatusFilter + " and " + strProductTypeFilter;
                     }
                     else
                     {
-                        strTable = strMarketTypeFilter + " and " + strStatusFilter;
+                        strFilterText = strMarketTypeFilter + " and " + strStatusFilter;
                     }
                 }
                 else
                 {
                     if (strProductTypeFilter != "")
                     {
-                        strTable = strMarketTypeFilter + " and " + strProductTypeFilter;
+                        strFilterText = strMarketTypeFilter + " and " + strProductTypeFilter;
                     }
                     else
                     {
-                        strTable = strMarketTypeFilter;
+                        strFilterText = strMarketTypeFilter;
                     }
                 }
             }
@@ -1318,27 +1318,27 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
                 {
                     if (strProductTypeFilter != "")
                     {
-                        strTable = strStatusFilter + " and " + strProductTypeFilter;
+                        strFilterText = strStatusFilter + " and " + strProductTypeFilter;
                     }
                     else
                     {
-                        strTable = strStatusFilter;
+                        strFilterText = strStatusFilter;
                     }
                 }
                 else
                 {
                     if (strProductTypeFilter != "")
                     {
-                        strTable = strProductTypeFilter;
+                        strFilterText = strProductTypeFilter;
                     }
                     else
                     {
-                        strTable = "";
+                        strFilterText = "";
                     }
                 }
             }
 
-            return strTable;
+            return strFilterText;
         }
         catch (Exception)
         {
