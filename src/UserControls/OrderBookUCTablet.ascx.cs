@@ -390,8 +390,8 @@ public partial class UserControls_OrderBookUCTablet : BaseUC
         // strings. Later code compares them as text ("0", "1", "MKT").
         dtOrderBook.Merge(ds.Tables[0], true);
 
-        // Each SetOrdinal(42) pushes the column placed there before it one step right. The final
-        // order is checkbox at 42, modify at 43 and description at 44. The merged table must have
+        // Each SetOrdinal(42) moves the column placed there before it one step left. The final
+        // order is description at 40, modify at 41 and checkbox at 42. The merged table must have
         // more than 42 columns or SetOrdinal throws.
         dtOrderBook.Columns[OrderBookCols.ScripDesc.ToString()].SetOrdinal(42);
         // The description column must come after the symbol, series, expiry, strike and option
