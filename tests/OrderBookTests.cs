@@ -29,12 +29,12 @@ public class OrderBookTests
     }
 
     [Fact]
-    public void Job1_SignedInTabletUserSeesOwnOrdersFormatted()
+    public void SignedInTabletUserSeesOwnOrdersFormatted()
     {
-        Site.Seed("JOB1", "GatewayOrderNo=1;SymbolName=RELIANCE;Series=EQ;BuySell=1;Quantity=1000;PendingQuantity=1000;Price=250050;Status=5;ExchangeOrderNo=1100000000001;OrderTime=1481620500",
+        Site.Seed("FORMAT", "GatewayOrderNo=1;SymbolName=RELIANCE;Series=EQ;BuySell=1;Quantity=1000;PendingQuantity=1000;Price=250050;Status=5;ExchangeOrderNo=1100000000001;OrderTime=1481620500",
             "GatewayOrderNo=2;MarketSegmentId=2;MappedSegmentId=2;SymbolName=NIFTY;InstrumentName=OPTIDX;ExpiryDate=26Dec2026;StrikePrice=2450000;OptionType=CE;BuySell=2;PendingQuantity=0;Price=12000;Status=7;OrderTime=1481620560");
-        Site.Seed("JOB1OTHER", "GatewayOrderNo=3");
-        Site objSite = new Site("JOB1");
+        Site.Seed("OTHERUSER", "GatewayOrderNo=3");
+        Site objSite = new Site("FORMAT");
         Assert.Equal("1,2", objSite.Orders);
 
         string strRow = objSite.Row("1");
@@ -58,10 +58,10 @@ public class OrderBookTests
     }
 
     [Fact]
-    public void Job2_MarketFilterKeepsThatSegment()
+    public void MarketFilterKeepsThatSegment()
     {
-        Site.Seed("JOB2", "GatewayOrderNo=1;MarketSegmentId=1", "GatewayOrderNo=2;MarketSegmentId=16;MappedSegmentId=16", "GatewayOrderNo=3;MarketSegmentId=2048;MappedSegmentId=2048");
-        Site objSite = new Site("JOB2");
+        Site.Seed("MARKET", "GatewayOrderNo=1;MarketSegmentId=1", "GatewayOrderNo=2;MarketSegmentId=16;MappedSegmentId=16", "GatewayOrderNo=3;MarketSegmentId=2048;MappedSegmentId=2048");
+        Site objSite = new Site("MARKET");
         Assert.Equal("1,2,3", objSite.Orders);
         objSite.Select("ddlMarket", "MCX DERIVATIVES");
         Assert.Equal("2", objSite.Orders);
@@ -75,11 +75,11 @@ public class OrderBookTests
     [InlineData("AMO", "18")]
     [InlineData("CANCELLED", "6,17,19")]
     [InlineData("REJECTED", "9,10,11,15")]
-    public void Job3_StatusFilterTakesItsGroup(string strStatus, string strOrders)
+    public void StatusFilterTakesItsGroup(string strStatus, string strOrders)
     {
         string[] arrOrders = { "3", "5", "6", "7", "9", "10", "11", "15", "17", "18", "19" };
-        Site.Seed("JOB3", Array.ConvertAll(arrOrders, strCode => "GatewayOrderNo=" + strCode + ";Status=" + strCode));
-        Site objSite = new Site("JOB3");
+        Site.Seed("STATUS", Array.ConvertAll(arrOrders, strCode => "GatewayOrderNo=" + strCode + ";Status=" + strCode));
+        Site objSite = new Site("STATUS");
         objSite.Select("ddlStatus", strStatus);
         Assert.Equal(strOrders, objSite.Orders);
     }
@@ -88,10 +88,10 @@ public class OrderBookTests
     [InlineData("9.1.0.1", "MARGIN", "DELIVERY")]
     [InlineData("9.1.0.5+", "MARGIN/INTRADAY", "DELIVERY/CARRYFORWARD")]
     [InlineData("10.0.0.1", "MARGIN/INTRADAY", "DELIVERY/CARRYFORWARD")]
-    public void Job4_ProductTypeFilterByManagerVersion(string strManagerVersion, string strMarginText, string strDeliveryText)
+    public void ProductTypeFilterByManagerVersion(string strManagerVersion, string strMarginText, string strDeliveryText)
     {
-        Site.Seed("JOB4", "GatewayOrderNo=1;ProSal=M", "GatewayOrderNo=2;ProSal=D", "GatewayOrderNo=3;ProSal=MP", "GatewayOrderNo=4;ProSal=AM");
-        Site objSite = new Site("JOB4", strManagerVersion);
+        Site.Seed("PRODUCT", "GatewayOrderNo=1;ProSal=M", "GatewayOrderNo=2;ProSal=D", "GatewayOrderNo=3;ProSal=MP", "GatewayOrderNo=4;ProSal=AM");
+        Site objSite = new Site("PRODUCT", strManagerVersion);
         Assert.Contains("<option value=\"M\">" + strMarginText + "</option>", objSite.Html);
         Assert.Contains("<option value=\"D\">" + strDeliveryText + "</option>", objSite.Html);
         objSite.Select("ddlProductType", "D");
@@ -110,23 +110,23 @@ public class OrderBookTests
     [InlineData("OrderType=2", "2")]
     [InlineData("IsPOSChecked=1&IsSORChecked=&IsSPOSChecked=3", "1,3")]
     [InlineData("IsSORChecked=2", "2")]
-    public void Job5_QueryStringSettingsNarrowTheBook(string strQuery, string strOrders)
+    public void QueryStringSettingsNarrowTheBook(string strQuery, string strOrders)
     {
-        Site.Seed("JOB5", "GatewayOrderNo=1;SymbolName=RELIANCE;MarketSegmentId=1;Token=2885;OrderType=1;ExchangeOrderNo=111",
+        Site.Seed("NARROW", "GatewayOrderNo=1;SymbolName=RELIANCE;MarketSegmentId=1;Token=2885;OrderType=1;ExchangeOrderNo=111",
             "GatewayOrderNo=2;SymbolName=INFY;MarketSegmentId=2;MappedSegmentId=2;Token=1594;OrderType=2;ExchangeOrderNo=222",
             "GatewayOrderNo=3;SymbolName=INFY;MarketSegmentId=1;Token=1594;OrderType=1;ExchangeOrderNo=333");
-        Assert.Equal("1,2,3", new Site("JOB5").Orders);
-        Assert.Equal(strOrders, new Site("JOB5", strQuery: strQuery).Orders);
+        Assert.Equal("1,2,3", new Site("NARROW").Orders);
+        Assert.Equal(strOrders, new Site("NARROW", strQuery: strQuery).Orders);
     }
 
     [Theory]
     [InlineData("0", "1,2,3,6")]
     [InlineData("1", "1,2,3")]
-    public void Job6_CancelBoxEnabledByStatusProductAndPlacer(string strAdminSquareOffAllowed, string strEnabled)
+    public void CancelBoxEnabledByStatusProductAndPlacer(string strAdminSquareOffAllowed, string strEnabled)
     {
-        Site.Seed("JOB6", "GatewayOrderNo=1;Status=5", "GatewayOrderNo=2;Status=18", "GatewayOrderNo=3;Status=3",
+        Site.Seed("CANCEL", "GatewayOrderNo=1;Status=5", "GatewayOrderNo=2;Status=18", "GatewayOrderNo=3;Status=3",
             "GatewayOrderNo=4;Status=5;ProSal=MP", "GatewayOrderNo=5;Status=7", "GatewayOrderNo=6;Status=5;PlacedBy=ADMIN");
-        Site objSite = new Site("JOB6", strAdminSquareOffAllowed: strAdminSquareOffAllowed);
+        Site objSite = new Site("CANCEL", strAdminSquareOffAllowed: strAdminSquareOffAllowed);
         Assert.Matches("id=\"\\w+chkSelectAll\"[^>]*onclick=\"javascript:return SelectCancelOrders\\(\\);\"", objSite.Html);
         string strFound = "";
         foreach (string strGatewayOrderNo in "1,2,3,4,5,6".Split(','))
@@ -139,13 +139,13 @@ public class OrderBookTests
     }
 
     [Fact]
-    public void Job7_ModifyLinkWiredDisabledOrLeftAlone()
+    public void ModifyLinkWiredDisabledOrLeftAlone()
     {
-        Site.Seed("JOB7", "GatewayOrderNo=1;Status=5;Quantity=25;DisclosedQuantity=5;Price=12345;TriggerPrice=12000;Validity=1;Information=Client's order",
+        Site.Seed("MODIFY", "GatewayOrderNo=1;Status=5;Quantity=25;DisclosedQuantity=5;Price=12345;TriggerPrice=12000;Validity=1;Information=Client's order",
             "GatewayOrderNo=2;Status=18;PlacedBy=ADMIN", "GatewayOrderNo=3;Status=5;PlacedBy=ADMIN;ProSal=MP;BOExists=1",
             "GatewayOrderNo=4;Status=5;ProSal=MP;BOExists=2", "GatewayOrderNo=5;Status=5;ProSal=MP;BOExists=1",
             "GatewayOrderNo=6;Status=3", "GatewayOrderNo=7;Status=11", "GatewayOrderNo=8;Status=7");
-        Site objSite = new Site("JOB7");
+        Site objSite = new Site("MODIFY");
         string strRow = objSite.Row("1");
         Assert.Equal("wired:Modify", ModifyState(strRow));
         Assert.Contains("title=\"Click here to Modify Order\"", strRow);
@@ -162,15 +162,15 @@ public class OrderBookTests
         Assert.Equal("disabled:", ModifyState(objSite.Row("7")));
         Assert.Equal("none:", ModifyState(objSite.Row("8")));
 
-        objSite = new Site("JOB7", strAdminSquareOffAllowed: "1");
+        objSite = new Site("MODIFY", strAdminSquareOffAllowed: "1");
         Assert.Equal("disabled:Modify", ModifyState(objSite.Row("2")));
     }
 
     [Fact]
-    public void Job8_DescriptionLinkShowsTheOrdersPairs()
+    public void DescriptionLinkShowsTheOrdersPairs()
     {
-        Site.Seed("JOB8", "GatewayOrderNo=1;SymbolName=SBIN;Series=EQ;Information=Client's order");
-        Site objSite = new Site("JOB8");
+        Site.Seed("DETAILS", "GatewayOrderNo=1;SymbolName=SBIN;Series=EQ;Information=Client's order");
+        Site objSite = new Site("DETAILS");
         string strRow = objSite.Row("1");
         Match m = Regex.Match(strRow, "<a id=\"(\\w+lblScripName_\\d+)\" onClick=\"javascript:return DisplayOrderDetails\\(&#39;(\\w+)&#39;,&#39;([^&]*)&#39;\\)\"");
         Assert.Equal(m.Groups[1].Value, m.Groups[2].Value);
@@ -184,11 +184,11 @@ public class OrderBookTests
     }
 
     [Fact]
-    public void Job9_ErrorIsLoggedWithPageMethodAndStackTrace()
+    public void ErrorIsLoggedWithPageMethodAndStackTrace()
     {
-        Site.Seed("JOB9", "GatewayOrderNo=1;Status=5;ProSal=MP;BOExists=x");
+        Site.Seed("ERRORLOG", "GatewayOrderNo=1;Status=5;ProSal=MP;BOExists=x");
         int intLogLength = ReadLog().Length;
-        new Site("JOB9");
+        new Site("ERRORLOG");
         string strLogged = ReadLog().Substring(intLogLength);
         Assert.Matches("\\d{4}-\\d\\d-\\d\\d \\d\\d:\\d\\d:\\d\\d \\| OrderBookTablet.aspx \\| Repeater1_ItemCreated \\| Input string", strLogged);
         Assert.Contains("AssignItemData", strLogged);
@@ -200,11 +200,11 @@ public class OrderBookTests
     [InlineData("Mozilla/5.0 (Windows NT 10.0; Tablet PC 2.0)", true)]
     [InlineData("Mozilla/5.0 (Linux; Android 13; Pixel 7) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Mobile Safari/537.36", false)]
     [InlineData("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36", false)]
-    public void Job10_DeviceDecidesTheBookAndLinksGrid(string strUserAgent, bool bTablet)
+    public void DeviceDecidesTheBookAndLinksGrid(string strUserAgent, bool bTablet)
     {
-        Site.Seed("JOB10", "GatewayOrderNo=1;SymbolName=ITC;Series=EQ;Status=5");
+        Site.Seed("DEVICE", "GatewayOrderNo=1;SymbolName=ITC;Series=EQ;Status=5");
         int intLogLength = ReadLog().Length;
-        Site objSite = new Site("JOB10", strUserAgent: strUserAgent);
+        Site objSite = new Site("DEVICE", strUserAgent: strUserAgent);
         Assert.Contains("<link href=\"/Styles/Grid.css\" rel=\"stylesheet\" type=\"text/css\" />", objSite.Html);
         string strRow = objSite.Row("1");
         Assert.Equal(bTablet, strRow.Contains("_chk1_"));
@@ -215,10 +215,10 @@ public class OrderBookTests
     }
 
     [Fact]
-    public void Job11_HeadersRenameTheirColumns()
+    public void HeadersRenameTheirColumns()
     {
-        Site.Seed("JOB11", "GatewayOrderNo=1;Status=5;BuySell=1;ExchangeOrderNo=555;PendingQuantity=10;OrderTime=1481620500");
-        string strValues = Site.Values(new Site("JOB11").Row("1"));
+        Site.Seed("HEADERS", "GatewayOrderNo=1;Status=5;BuySell=1;ExchangeOrderNo=555;PendingQuantity=10;OrderTime=1481620500");
+        string strValues = Site.Values(new Site("HEADERS").Row("1"));
         Assert.Contains("|20=PENDING|", strValues);
         Assert.Contains("|11=B|", strValues);
         Assert.Contains("|18=555|", strValues);
